@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DisableObject : MonoBehaviour
+{
+    void EventDisableObject() {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GenerateGhosts : MonoBehaviour {
+    public GameObject ghost;
+    public float[] heightDest;
+}

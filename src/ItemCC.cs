@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class ItemCC : MonoBehaviour {
+    public delegate void GetCC();
+    public static event GetCC getCC;
+    
+    void OnTriggerEnter2D() {
+        getCC();
+    }
+	void OnDestroy(){
+		getCC = null;
+	}
+}
