@@ -141,6 +141,8 @@ public class CanvasController : MonoBehaviour {
 
 	IEnumerator ShowLoadingScreen(int level)
 	{
+		// Next can be pressed in the pause menu, so time is set going again here too.
+		Time.timeScale = 1;
 		loadingCanvas.SetActive(true);
 		
 		AsyncOperation async = Application.LoadLevelAsync(level);

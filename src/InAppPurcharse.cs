@@ -70,7 +70,7 @@ public class InAppPurcharse : MonoBehaviour {
                 break;
 			case REMOVE_ADS:
 			{
-				ObscuredPrefs.SetBool("RemoveAds",true);
+				ObscuredPrefs.SetBool("RemovedAds",true);
                 ObscuredPrefs.Save();
                 break;
 			}            
@@ -151,7 +151,7 @@ public class InAppPurcharse : MonoBehaviour {
         }
         
         if(AndroidInAppPurchaseManager.Instance.Inventory.IsProductPurchased(REMOVE_ADS)) {
-			ObscuredPrefs.SetBool("RemoveAds",true);
+			ObscuredPrefs.SetBool("RemovedAds",true);
             ObscuredPrefs.Save();
         }
     }

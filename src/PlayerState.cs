@@ -1,0 +1,10 @@
+public enum PlayerState
+{
+    RUN,
+    JUMP1,
+    JUMP2,
+    FALL,
+    DIE,
+    SLICE,
+    FLY
+}
