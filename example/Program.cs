@@ -105,7 +105,7 @@ public static class Host
     {
         Console.WriteLine("scene " + Application.loadedLevel + " " + Application.loadedLevelName);
         Console.WriteLine("buttons: " + string.Join(", ", controls.Where(Visible).Select(c => c.name + (c.arg == null ? "" : " " + c.arg))));
-        foreach (var o in Engine.objects.Where(o => o.activeInHierarchy))
+        foreach (var o in Engine.objects.Where(o => o.activeInHierarchy && o.GetComponent<Button>() == null))
         {
             var line = "  " + o.name;
             var text = o.GetComponent<Text>()?.text ?? o.GetComponent<TextMesh>()?.text;
@@ -245,8 +245,10 @@ public static class Host
             var sb = holder.AddComponent<SettingButtons>();
             sb.buttonNumber = i + 1;
             sb.imageMode = new[] { Spr("Off"), Spr("On") };
-            sb.imageNut = Picture(holder, names[i] + "Knob", "On");
-            sb.nut = (RectTransform)UI(names[i] + "KnobPlace", holder, typeof(RectTransform)).transform;
+            var knob = UI(names[i] + "Knob", holder, typeof(RectTransform), typeof(Image));
+            sb.imageNut = knob.GetComponent<Image>();
+            sb.imageNut.sprite = Spr("On");
+            sb.nut = (RectTransform)knob.transform;
             sb.nut.anchoredPosition3D = new Vector3(40, 0, 0);
             Btn(holder, names[i], sb, sb.SwitchMode);
         }
@@ -362,7 +364,7 @@ public static class Host
         var control = UI("GameController", null, typeof(ButtonBackEvent));
         var gc = control.AddComponent<GameController>();
         var cc = control.AddComponent<CanvasController>();
-        var ads = control.AddComponent<AdsManager>();
+        control.AddComponent<AdsManager>();
         var hashes = control.AddComponent<AnimatorHashIDs>();
 
         gc.effectCoin = Effect("CoinEffect");
@@ -396,8 +398,7 @@ public static class Host
 
         var hero = Obj("Hero", null, -6, 0, typeof(Rigidbody2D));
         hero.tag = "Player";
-        var body = hero.GetComponent<Rigidbody2D>();
-        body.gravityScale = 4;
+        hero.GetComponent<Rigidbody2D>().gravityScale = 4;
         Box(hero, 2, 5, false, 2.5f);
         hero.AddComponent<Animator>().Clip("", "MakeStepSound", 0.5f, true).Clip("Run", "MakeStepSound", 0.5f, true);
         var small = new SkeletonDataAsset { name = "SmallCharacter" };

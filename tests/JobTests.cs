@@ -260,6 +260,8 @@ public class JobTests
         Run("wait 0.1");
         Assert.True(Get<Animator>("LevelText").enabled);
         Assert.True(Get<CharacterMovement>("Main Camera").enabled && Get<MovingBackground>("Hills1").enabled);
+        // The camera set off later, when the hero crossed the start line.
+        Assert.InRange(Hero.transform.position.x + 6 - Obj("Main Camera").transform.position.x, 0.2f, 1);
         float x = Hero.transform.position.x, bar = ((RectTransform)Obj("ProgressHead").transform).anchoredPosition3D.x;
         Run("wait 1");
         Assert.InRange(Hero.transform.position.x - x, 5.5f, 6.5f);
@@ -422,13 +424,7 @@ public class JobTests
         Assert.True(Active("WinPumpkin1") && !Active("WinPumpkin2"));
         Run("wait 1.2");
         Assert.Equal("11", Get<Text>("WinCoinEarned").text);
-        float shake = 0;
-        for (int i = 0; i < 30; i++)
-        {
-            Run("wait 0.05");
-            shake = System.Math.Max(shake, System.Math.Abs(Obj("Main Camera").transform.position.y - 3));
-        }
-        Assert.True(shake > 0.1f);
+        Assert.True(Shake(1.5f, out _) > 0.1f);
         Assert.Equal(1, Int("Pumpkin1"));
         Run("tap Home", "tap Play");
         Assert.False(Active("Level2Lock"));
@@ -513,15 +509,9 @@ public class JobTests
     {
         Start(Level1.Concat(new[] { "wait 7.5" }).ToArray());
         Assert.True(Obj("FallingTrap").transform.position.y < 9);
-        float shake = 0;
-        string log = "";
-        for (int i = 0; i < 30; i++)
-        {
-            log += Run("wait 0.05");
-            shake = System.Math.Max(shake, System.Math.Abs(Obj("Main Camera").transform.position.y - 3));
-        }
+        Assert.True(Shake(1.5f, out var log) > 0.1f);
         Assert.Contains("vibrate", log);
-        Assert.True(shake > 0.1f);
+        Assert.True(Get<Rigidbody2D>("FallingTrap").isKinematic);
         Assert.True(Active("FallenSurface"));
         Assert.Equal(0, Obj("FallingTrap").transform.position.y, 3);
         Run("tap Pause", "tap Replay");

@@ -74,5 +74,18 @@ static class Play
 
     public static bool Bool(string key) => ObscuredPrefs.GetBool(key);
 
+    /// <summary>How far the camera moves off its height 3 while the seconds play.</summary>
+    public static float Shake(float seconds, out string log)
+    {
+        float shake = 0;
+        log = "";
+        for (float t = 0; t < seconds; t += 0.05f)
+        {
+            log += Run("wait 0.05");
+            shake = Math.Max(shake, Math.Abs(Obj("Main Camera").transform.position.y - 3));
+        }
+        return shake;
+    }
+
     public static int Count(string log, string line) => log.Split('\n').Count(l => l.TrimEnd('\r') == line);
 }

@@ -25,8 +25,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)(Object)Engine.Copy((GameObject)(Object)original, position);
-
-        public override string ToString() => name;
     }
 
     public sealed class GameObject : Object
@@ -37,7 +35,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
 
         public Transform transform { get; }
-        public GameObject gameObject => this;
 
         /// <summary>Joins the current scene; a RectTransform among the types replaces the Transform.</summary>
         public GameObject(string name, params Type[] types)
@@ -105,7 +102,6 @@ namespace UnityEngine
         public GameObject gameObject => owner;
         public Transform transform => owner.transform;
         public override string name { get { return owner.name; } set { owner.name = value; } }
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
         public bool CompareTag(string value) => owner.CompareTag(value);
 
