@@ -89,6 +89,19 @@ public class RuleTests
     }
 
     [Fact]
+    public void ALayer13TrapKillsTheHeroInPlace()
+    {
+        var log = Start(OverWater.Concat(new[] { "wait 4.1" }).ToArray());
+        Assert.Contains("Hero: Die", log);
+        Assert.Contains("sound: dieOfHit", log);
+        Assert.True(Active("Hero") && Active("DieEffect(Clone)"));
+        Assert.Null(Get<CharacterState>("Hero"));
+        Assert.Equal(5, Get<BoxCollider2D>("Hero").size.y);
+        Run("wait 1");
+        Assert.Equal(3.17f, Get<BoxCollider2D>("Hero").size.y);
+    }
+
+    [Fact]
     public void SettingKnobsStartOnTheSavedSide()
     {
         Start("tap Setting", "tap Music", "tap Vibrate");
