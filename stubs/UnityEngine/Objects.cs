@@ -67,7 +67,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
             var c = Attach(type);
             if (!Engine.building && activeInHierarchy)
@@ -90,8 +90,6 @@ namespace UnityEngine
         }
 
         public static GameObject FindGameObjectWithTag(string tag) => Engine.objects.FirstOrDefault(o => o.tag == tag && o.activeInHierarchy);
-
-        public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
     }
 
     public class Component : Object
