@@ -107,7 +107,8 @@ public static class Host
         Console.WriteLine("buttons: " + string.Join(", ", controls.Where(Visible).Select(c => c.name + (c.arg == null ? "" : " " + c.arg))));
         foreach (var o in Engine.objects.Where(o => o.activeInHierarchy && o.GetComponent<Button>() == null))
         {
-            var line = "  " + o.name;
+            var at = o.transform is RectTransform r ? r.anchoredPosition3D : o.transform.position;
+            var line = "  " + o.name + " (" + Num(at.x) + ", " + Num(at.y) + ")";
             var text = o.GetComponent<Text>()?.text ?? o.GetComponent<TextMesh>()?.text;
             var sprite = o.GetComponent<Image>()?.sprite ?? o.GetComponent<SpriteRenderer>()?.sprite;
             var fill = o.GetComponent<Image>()?.fillAmount ?? 1;
@@ -116,12 +117,19 @@ public static class Host
             if (sprite != null)
                 line += " [" + sprite.name + "]";
             else if (fill < 1)
-                line += " [" + fill.ToString("0.0", CultureInfo.InvariantCulture) + "]";
+                line += " [" + Num(fill) + "]";
+            if (o.GetComponent<Scrollbar>() != null)
+                line += " value " + Num(o.GetComponent<Scrollbar>().value);
+            var offset = o.GetComponent<Renderer>()?.material.mainTextureOffset ?? Vector2.zero;
+            if (offset.x != 0 || offset.y != 0)
+                line += " offset (" + Num(offset.x) + ", " + Num(offset.y) + ")";
             if (o.GetComponent<Reporter>() != null)
                 line += " " + o.GetComponent<Reporter>().window;
             Console.WriteLine(line);
         }
     }
+
+    static string Num(float value) => (Math.Abs(value) < 0.05f ? 0 : value).ToString("0.0", CultureInfo.InvariantCulture);
 
     // Building blocks. Scene objects are made while the scene loads; Awake runs once all exist.
 
@@ -183,9 +191,9 @@ public static class Host
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 
     /// <summary>An effect: its clip ends 0.5 s after it shows, and DisableObject puts it away.</summary>
-    static GameObject Effect(string name)
+    static GameObject Effect(string name, GameObject parent = null)
     {
-        var e = Off(Obj(name, null, 0, 0, typeof(DisableObject)));
+        var e = Off(Obj(name, parent, 0, 0, typeof(DisableObject)));
         e.AddComponent<Animator>().Clip("", "EventDisableObject", 0.5f);
         return e;
     }
@@ -356,7 +364,8 @@ public static class Host
     /// One course for both levels, on ground at y = 0, the hero running right at 6 a second from
     /// x = -6: start line, coins, pumpkin, frog, one-way platform, falling trap, STAR, CC magnet
     /// with a coin row, water (jump it), LAK up high (jump for it), ghost box, stake (layer 13),
-    /// clap, hanging trap (slide under it), rolling rock, arrow, fire, hunter, finish at 150.
+    /// clap, hanging trap (slide under it), rolling rock, arrow, fire, hunter (at 104 in level 2),
+    /// finish at 150.
     /// </summary>
     static void LevelScene()
     {
@@ -598,7 +607,7 @@ public static class Host
         clap.AddComponent<Animator>().enabled = false;
         var trapClap = clap.AddComponent<TrapClap>();
         trapClap.csScript = cs;
-        trapClap.effectDestroyed = Effect("ClapEffect");
+        trapClap.effectDestroyed = Effect("ClapEffect", clap);
         var hanging = Thing("HangingTrap", 122, 4);
         var blade = Obj("HangingBlade", hanging, 0, 0);
         blade.tag = "Trap";
@@ -643,13 +652,14 @@ public static class Host
         trapFire.flame = Obj("Flame", fire, 0, 1);
         trapFire.smoke = Off(Obj("Smoke", fire, 0, 1));
         trapFire.csScript = cs;
-        var hunter = Thing("Hunter", 142, 0, "Hunter");
+        // In level 2 the hunter stands before the ghost box, so that a small hero can be caught.
+        var hunter = Thing("Hunter", level == 2 ? 104 : 142, 0, "Hunter");
         Box(hunter, 1.5f, 3, true, 1.5f);
         hunter.AddComponent<Rigidbody2D>().isKinematic = true;
         hunter.AddComponent<Animator>().Clip("Catch", "Catched", 0.3f);
         var trapHunter = hunter.AddComponent<TrapHunter>();
-        trapHunter.effectFight = Effect("FightEffect");
-        trapHunter.effectKick = Effect("KickEffect");
+        trapHunter.effectFight = Effect("FightEffect", hunter);
+        trapHunter.effectKick = Effect("KickEffect", hunter);
         trapHunter.csScript = cs;
         trapHunter.child = Obj("HunterBody", hunter, 0, 0);
 

@@ -126,7 +126,9 @@ public class CanvasSkin : MonoBehaviour {
 		case AndroidDialogResult.YES:
 			Singleton<AndroidGoogleAnalytics>.Instance.SendEvent("Select Character Button", "Click", "Go To Coin Shop");
 			
-			// YES leaves for the coin shop; NO does nothing.
+			// YES leaves for the coin shop, also from a level's pause menu, so time runs again;
+			// NO does nothing.
+			Time.timeScale = 1;
 			Application.LoadLevel("CashShop");
 			break;
 		case AndroidDialogResult.NO:

@@ -31,15 +31,15 @@ public class CharacterInteract : MonoBehaviour
         {
             if (csScript.isSmall)
             {
-                gameOver(false);
-                // Destroy takes effect at the end of the frame, so csScript is still readable in
-                // the checks below.
-                Destroy(GetComponent<CharacterState>());
-                Instantiate(effectDie, transform.position + Vector3.up, Quaternion.identity);
                 // Traps on layer 13 play a hit death in place, keeping the hero visible; the
                 // collider is resized one second later.
                 if (col.gameObject.layer == 13)
                 {
+                    gameOver(false);
+                    // Destroy takes effect at the end of the frame, so csScript is still readable in
+                    // the checks below.
+                    Destroy(GetComponent<CharacterState>());
+                    Instantiate(effectDie, transform.position + Vector3.up, Quaternion.identity);
                     if (csScript.state == PlayerState.FLY)
                         csScript.TransformToSmall();
                     anim.SetTrigger("Die");

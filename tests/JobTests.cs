@@ -92,6 +92,11 @@ public class JobTests
         Assert.Equal(2, Int("SelectedSkin"));
         Run("tap CoinShop");
         Assert.Equal("CashShop", Scene);
+        // From a level's pause menu, YES to "Not enough money" leaves with time running again.
+        Run("tap Back", "tap Level 1", "wait 1", "tap Pause", "tap SelectSkin", "tap Skin 5", "tap Buy", "answer YES");
+        Assert.Equal("CashShop", Scene);
+        Run("tap Back", "tap Level 1", "wait 2.2");
+        Assert.Equal(3, (int)Get<GameController>("GameController").CoinEarned);
     }
 
     [Fact]
@@ -319,16 +324,27 @@ public class JobTests
     [Fact]
     public void J22_MagnetPullsCoinsOnScreenUntilItEnds()
     {
-        var log = Start(Level1.Concat(new[] { "wait 12" }).ToArray());
-        Assert.Contains("sound: magnet", log);
-        Assert.True(Active("CoinCollector"));
-        Run("wait 2.6");
-        Assert.False(Active("CoinCollector"));
-        Assert.Equal(10, (int)Get<GameController>("GameController").CoinEarned);
-        var left = Engine.objects.Single(o => o.name == "Coin" && o.activeInHierarchy);
-        Assert.True(left.GetComponent<FlyIdle>().enabled);
-        Assert.False(left.GetComponent<MoveToward>().enabled);
-        Assert.True(left.transform.position.x < 86);
+        Start(Level1.Concat(new[] { "wait 11" }).ToArray());
+        var row = Engine.objects.Where(o => o.name == "Coin" && o.transform.position.x > 70).ToList();
+        // The collector's wander is random: held still, the last coins are still flying at its end.
+        Get<CoinCollector>("CoinCollector").speed = 0;
+        Assert.Contains("sound: magnet", Run("wait 1"));
+        GameObject[] flying = { };
+        while (Active("CoinCollector"))
+        {
+            flying = row.Where(o => o && o.activeSelf && o.GetComponent<MoveToward>() is { enabled: true }).ToArray();
+            Run("wait 0.02");
+        }
+        int earned = Get<GameController>("GameController").CoinEarned;
+        Assert.Equal(3 + row.Count(o => !o || !o.activeSelf), earned);
+        Assert.True(earned > 3);
+        var stopped = flying.Where(o => o.activeSelf).ToArray();
+        Assert.NotEmpty(stopped);
+        foreach (var coin in stopped)
+        {
+            Assert.True(coin.GetComponent<FlyIdle>().enabled);
+            Assert.False(coin.GetComponent<MoveToward>().enabled);
+        }
     }
 
     [Fact]
@@ -408,6 +424,15 @@ public class JobTests
         Assert.True(Active("LoseCanvas"));
         Assert.Equal("11", Get<Text>("CoinEarned").text);
         Assert.Contains("ads: banner shown", log);
+        // In level 2 the hunter catches the small hero who skips the LAK.
+        ObscuredPrefs.SetInt("Pumpkin1", 1);
+        log = Run("tap SelectLevel", "tap Level 2", "wait 16.05", "down Jump", "wait 2.8");
+        Assert.Contains("Hunter: Catch", log);
+        Assert.True(Active("FightEffect") && !Active("HunterBody") && !Active("Hero"));
+        Assert.Equal(1, Count(log, "sound: lose"));
+        Assert.Equal(22, Int("TotalCoin"));
+        Run("wait 3.5");
+        Assert.True(Active("LoseCanvas"));
     }
 
     [Fact]

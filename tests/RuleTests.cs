@@ -89,7 +89,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void ALayer13TrapKillsTheHeroInPlace()
+    public void ALayer13TrapKillsTheHeroInPlaceAndAnyTrapEndsTheGameOnce()
     {
         var log = Start(OverWater.Concat(new[] { "wait 4.1" }).ToArray());
         Assert.Contains("Hero: Die", log);
@@ -99,6 +99,14 @@ public class RuleTests
         Assert.Equal(5, Get<BoxCollider2D>("Hero").size.y);
         Run("wait 1");
         Assert.Equal(3.17f, Get<BoxCollider2D>("Hero").size.y);
+        Assert.Equal(1, Count(log + Run("wait 3"), "sound: lose"));
+        Assert.Equal(11, Int("TotalCoin"));
+        // Over the stake, onto the clap, a trap on another layer.
+        log = Run(new[] { "tap Home" }.Concat(OverWater).Concat(new[] { "wait 3.4", "down Jump", "wait 0.3", "down Jump", "wait 4" }).ToArray());
+        Assert.Equal(1, Count(log, "sound: lose"));
+        Assert.Equal(22, Int("TotalCoin"));
+        Assert.False(Active("Hero"));
+        Assert.Single(Engine.objects, o => o.name == "DieEffect(Clone)");
     }
 
     [Fact]
@@ -141,7 +149,7 @@ public class RuleTests
         }
         Assert.Contains("sound: water", Launch("tap Setting\ntap Music\ntap Play\ntap Level 1\nwait 17\n"));
         var shown = Launch("tap Skins\nshow\n");
-        Assert.Contains("TotalCoin \"11\"", shown);
+        Assert.Contains("TotalCoin (0.0, 0.0) \"11\"", shown);
         Assert.DoesNotContain("MenuMusic", shown);
     }
 }

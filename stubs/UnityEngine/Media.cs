@@ -61,8 +61,15 @@ namespace UnityEngine
         readonly Dictionary<string, (string message, float time, bool loop)> clips = new Dictionary<string, (string, float, bool)>();
         (string message, float time, bool loop)? playing;
         float elapsed;
-        public RuntimeAnimatorController runtimeAnimatorController;
+        RuntimeAnimatorController controller;
         public AnimatorUpdateMode updateMode;
+
+        /// <summary>A swapped controller starts again from its entry: the playing clip stops until the next trigger.</summary>
+        public RuntimeAnimatorController runtimeAnimatorController
+        {
+            get => controller;
+            set { controller = value; playing = null; }
+        }
 
         /// <summary>FNV-1a, so the hash is the same in every run.</summary>
         public static int StringToHash(string name)
