@@ -49,9 +49,9 @@ public class CanvasController : MonoBehaviour {
 		AdsManager.adsManager.ShowBottomCenterBanner();
 	}
 
-	void ShowTextCoinGOValue(int vl)
+	void ShowTextCoinGOValue(float vl)
 	{
-		textCoinGO.text = vl.ToStringLookup();
+		textCoinGO.text = Mathf.RoundToInt(vl).ToStringLookup();
 	}
 	public void PauseGame()
 	{

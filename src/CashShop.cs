@@ -57,8 +57,8 @@ public class CashShop : MonoBehaviour {
 		SoundManager.soundManager.MakeBuySuccessSound();
 	}
 
-	void ShowTextCoinValue(int vl) {
-		totalCoinText.text = vl.ToStringLookup();
+	void ShowTextCoinValue(float vl) {
+		totalCoinText.text = Mathf.RoundToInt(vl).ToStringLookup();
 	}
 
 }

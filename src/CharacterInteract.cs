@@ -101,5 +101,6 @@ public class CharacterInteract : MonoBehaviour
         // Clears every subscriber of the static event, so no listener is called after this object
         // is gone.
         gameOver = null;
+        ItemCC.getCC -= ActiveCoinCollector;
     }
 }

@@ -110,28 +110,18 @@ public class CharacterState : MonoBehaviour
         }
 	}
     /// <summary>
-    /// Toggles body size, runs a countdown, then after transformDuration plus 0.5 s toggles again.
-    /// Both steps flip isSmall rather than set it, so each one swaps whatever form is current at
-    /// that moment.
+    /// Makes the body big, even when it already is, runs a countdown, then after transformDuration
+    /// plus 0.5 s swaps it back to small.
     /// </summary>
     public IEnumerator ChangeBody()
     {
         pressSlice = false;
         // The body swaps 0.2 s after the transform effect starts.
         yield return new WaitForSeconds(0.2f);
-        if (isSmall)
-        {
-            isSmall = false;
-            SetBigDataSkin();
-            if (grounded)
-                effectSlice.SetActive(true);
-        }
-        else
-        {
-            isSmall = true;
-            SetSmallDataSkin();
-            effectSlice.SetActive(false);
-        }
+        isSmall = false;
+        SetBigDataSkin();
+        if (grounded)
+            effectSlice.SetActive(true);
         
         if (grounded)
         {
@@ -204,7 +194,6 @@ public class CharacterState : MonoBehaviour
             EffectJump1();
             SoundManager.soundManager.MakeJump1Sound();
             state = PlayerState.JUMP1;
-            SoundManager.soundManager.MakeJump1Sound();
             effectSlice.SetActive(false);
         }
     }
@@ -382,12 +371,15 @@ public class CharacterState : MonoBehaviour
     }
 
     /// <summary>
-    /// On landing, a held slide press replaces the run state just set above.
+    /// Landing counts only at vertical speed -0.01 or below, as in Jump1State; a held slide press
+    /// then starts a slide instead of the run.
     /// </summary>
     void Jump2State()
     {
+        if (playerRigid.velocity.y > -0.01f)
+            return;
         bool d = true;
-        if (grounded)
+        if (grounded && !pressSlice)
         {
             anim.SetTrigger(animHashIDs.run);
             state = PlayerState.RUN;
@@ -449,6 +441,7 @@ public class CharacterState : MonoBehaviour
             else if (b == f)
             {
                 anim.SetTrigger(animHashIDs.slice);
+                effectSlice.SetActive(true);
                 state = PlayerState.SLICE;
                 ResizeBox(true);
             }
@@ -568,12 +561,14 @@ public class CharacterState : MonoBehaviour
 
     /// <summary>
     /// Forced bounce into JUMP2 from any state but flying, so no further pointer double jump until
-    /// grounded.
+    /// grounded. A bounce out of a slide stands the box up again.
     /// </summary>
     public void JumpFrog()
     {
         if (state == PlayerState.FLY)
             return;
+        if (state == PlayerState.SLICE)
+            ResizeBox(false);
         playerRigid.velocity = new Vector2(playerRigid.velocity.x, 0);
         playerRigid.AddForce(jumpForce);
         anim.SetTrigger(animHashIDs.jump2);
@@ -668,8 +663,9 @@ public class CharacterState : MonoBehaviour
         playerRigid.gravityScale = 2.5f;
     }
 
-    void ShowTimeText(int second)
+    void ShowTimeText(float value)
     {
+        int second = Mathf.RoundToInt(value);
         timeText.text = second.ToStringLookup();
         // Reaching 0 hides the countdown.
         if (second == 0)

@@ -48,4 +48,9 @@ public class CheckForAttracted : MonoBehaviour {
         ItemCC.getCC -= BeAttracted;
         Destroy(this);
     }
+
+    void OnDestroy()
+    {
+        ItemCC.getCC -= BeAttracted;
+    }
 }

@@ -7,7 +7,4 @@ public class ItemCC : MonoBehaviour {
     void OnTriggerEnter2D() {
         getCC();
     }
-	void OnDestroy(){
-		getCC = null;
-	}
 }

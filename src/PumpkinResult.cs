@@ -38,8 +38,8 @@ public class PumpkinResult : MonoBehaviour {
 		vibrateCam.Vibrate();
 	}
 
-	void ShowCoinEarnedTextEffect(int vl) {
-		coinEarnedText.text = vl.ToString();
+	void ShowCoinEarnedTextEffect(float vl) {
+		coinEarnedText.text = Mathf.RoundToInt(vl).ToString();
 	}
 
 }

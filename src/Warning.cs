@@ -12,7 +12,7 @@ public class Warning : MonoBehaviour {
     
     IEnumerator Start() {
         while (true) {
-            for (int i = 0; i < listArrow.Count; i++) {
+            for (int i = listArrow.Count - 1; i >= 0; i--) {
                 if(listArrow[i].position.x - transform.position.x < distanceToWarning ) {
                     StartCoroutine(TurnWarningOn(listArrow[i]));
                     listArrow.Remove(listArrow[i]);  
@@ -39,5 +39,7 @@ public class Warning : MonoBehaviour {
     
     void Gameover(bool win) {
         StopAllCoroutines();
+        TurnOnOff(false);
+        SoundManager.soundManager.StopWarningSound();
     }
 }

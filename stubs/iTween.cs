@@ -45,7 +45,7 @@ public class iTween : MonoBehaviour
     {
         elapsed += Time.deltaTime;
         bool done = elapsed >= time;
-        // The receiver takes the value as its own parameter type (int or float).
+        // The value is a float whatever the type of "from" and "to".
         gameObject.SendMessage(onupdate, done ? to : from + (to - from) * elapsed / time);
         if (done)
         {

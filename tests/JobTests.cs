@@ -279,7 +279,7 @@ public class JobTests
         var log = Start(Level1.Concat(new[] { "wait 1", "key Space", "wait 0.2", "down Jump" }).ToArray());
         Assert.Contains("Hero: Jump1", log);
         Assert.Contains("Hero: Jump2", log);
-        Assert.Equal(3, Count(log, "sound: jump1"));
+        Assert.Equal(2, Count(log, "sound: jump1"));
         Assert.True(Active("Jump2Effect"));
         Assert.Equal(PlayerState.JUMP2, State.state);
         Assert.Contains("Hero: Run", Run("wait 0.9"));
@@ -324,7 +324,10 @@ public class JobTests
     [Fact]
     public void J22_MagnetPullsCoinsOnScreenUntilItEnds()
     {
-        Start(Level1.Concat(new[] { "wait 11" }).ToArray());
+        Start(Level1.Concat(new[] { "wait 1" }).ToArray());
+        // A second magnet after the row: the first one is gone by then.
+        Object.Instantiate(Obj("Magnet"), new Vector3(85, 1, 0), Quaternion.identity);
+        Run("wait 10");
         var row = Engine.objects.Where(o => o.name == "Coin" && o.transform.position.x > 70).ToList();
         // The collector's wander is random: held still, the last coins are still flying at its end.
         Get<CoinCollector>("CoinCollector").speed = 0;
@@ -345,6 +348,9 @@ public class JobTests
             Assert.True(coin.GetComponent<FlyIdle>().enabled);
             Assert.False(coin.GetComponent<MoveToward>().enabled);
         }
+        Assert.False(Active("Magnet"));
+        Assert.Contains("sound: magnet", Run("wait 0.7"));
+        Assert.True(Active("CoinCollector"));
     }
 
     [Fact]
@@ -361,12 +367,18 @@ public class JobTests
     [Fact]
     public void J24_BigHeroBreaksEveryTrapThenTurnsSmall()
     {
-        var log = Start(Big.Concat(new[] { "wait 0.8" }).ToArray());
+        var log = Start(Level1.Concat(new[] { "wait 1" }).ToArray());
+        // A second LAK, met on the ground just after the first one.
+        Object.Instantiate(Obj("Lak"), new Vector3(102, 1, 0), Quaternion.identity);
+        log += Run("wait 15.05", "down Jump", "wait 1", "down Jump", "wait 0.8");
         Assert.Contains("Hero: skin 1 of BigCharacter", log);
         Assert.False(State.isSmall);
         Assert.Equal("8", Get<TextMesh>("TimeText").text);
+        Assert.Contains("sound: powerUp", Run("wait 0.6"));
+        Assert.False(State.isSmall);
+        Assert.Equal("8", Get<TextMesh>("TimeText").text);
         // Over the ghost box, so that the hero meets the fire and the hunter himself.
-        log = Run("wait 0.6", "down Jump", "wait 0.3", "down Jump", "wait 7");
+        log = Run("down Jump", "wait 0.3", "down Jump", "wait 7");
         Assert.False(Active("Ghost1"));
         Assert.True(Active("Hero"));
         Assert.Equal("StakeBroken", Get<SpriteRenderer>("Stake").sprite.name);
@@ -403,10 +415,14 @@ public class JobTests
     [Fact]
     public void J26_FrogBouncesTheHeroIntoADoubleJump()
     {
-        var log = Start(Level1.Concat(new[] { "wait 3.8" }).ToArray());
+        var log = Start(Level1.Concat(new[] { "wait 3", "down Slide", "wait 0.8" }).ToArray());
         Assert.Contains("Frog: Jumped", log);
         Assert.Contains("Hero: Jump2", log);
         Assert.True(Hero.transform.position.y > 1);
+        // Bounced out of a slide and let go in the air: he lands running at full height.
+        Run("up Slide", "wait 1.5");
+        Assert.Equal(PlayerState.RUN, State.state);
+        Assert.Equal(5, Get<BoxCollider2D>("Hero").size.y);
     }
 
     [Fact]

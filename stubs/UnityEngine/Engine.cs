@@ -366,8 +366,9 @@ namespace UnityEngine
             if (m == null || c.destroyed)
                 return null;
             var ps = m.GetParameters();
-            if (ps.Length == 1 && arg != null && !ps[0].ParameterType.IsInstanceOfType(arg) && arg is IConvertible)
-                arg = Convert.ChangeType(arg, ps[0].ParameterType);
+            // As in Unity, an argument is not converted: a method whose parameter doesn't take it gets no call.
+            if (ps.Length == 1 && arg != null && !ps[0].ParameterType.IsInstanceOfType(arg))
+                return null;
             try
             {
                 return m.Invoke(c, ps.Length == 0 ? null : new[] { arg });

@@ -70,6 +70,9 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Cos(float f) => (float)Math.Cos(f);
+
+        /// <summary>Halves go to the even number.</summary>
+        public static int RoundToInt(float f) => (int)Math.Round(f);
     }
 
     public static class Random
