@@ -38,7 +38,7 @@ public class CanvasController : MonoBehaviour {
 		yield return new WaitForSeconds(1);
 		canvasLose.SetActive(true);
 		yield return new WaitForSeconds(0.5f);
-		int coinEarned = (int) GetComponent<GameController>().CoinEarned;
+		int coinEarned = GetComponent<GameController>().CoinEarned;
 		// iTween calls ShowTextCoinGOValue by name, so renaming that method silently stops the
 		// count-up.
 		Hashtable ht = iTween.Hash("from", 0, "to", coinEarned,"time",1,"onupdate","ShowTextCoinGOValue");

@@ -322,9 +322,7 @@ public class CharacterState : MonoBehaviour
     /// </summary>
     void Jump1State()
     {
-        bool l = true;
-        bool a = grounded;
-        if (!a)
+        if (!grounded)
         {
             if (Input.GetKeyDown(KeyCode.Space))
             {
@@ -336,10 +334,9 @@ public class CharacterState : MonoBehaviour
                 state = PlayerState.JUMP2;
             }
         }
-        else if (a == l)
+        else
         {
-            bool b = pressSlice;
-            if (!b)
+            if (!pressSlice)
             {
                 if (playerRigid.velocity.y <= -0.01f)
                 {
@@ -357,7 +354,7 @@ public class CharacterState : MonoBehaviour
                     state = PlayerState.JUMP1;
                 }
             }
-            else if (b == l)
+            else
             {
                 // The big form never slides, even with the press held.
                 if (!isSmall)
@@ -378,7 +375,6 @@ public class CharacterState : MonoBehaviour
     {
         if (playerRigid.velocity.y > -0.01f)
             return;
-        bool d = true;
         if (grounded && !pressSlice)
         {
             anim.SetTrigger(animHashIDs.run);
@@ -386,20 +382,18 @@ public class CharacterState : MonoBehaviour
             if (!isSmall)
                 effectSlice.SetActive(true);
         }
-        bool a = grounded;
-        if (!a)
+        if (!grounded)
             return;
-        else if (a == d)
+        else
         {
-            bool b = pressSlice;
-            if (!b)
+            if (!pressSlice)
             {
                 anim.SetTrigger(animHashIDs.run);
                 state = PlayerState.RUN;
                 if (!isSmall)
                     effectSlice.SetActive(true);
             }
-            else if (b == d)
+            else
             {
                 anim.SetTrigger(animHashIDs.slice);
                 effectSlice.SetActive(true);
@@ -414,9 +408,7 @@ public class CharacterState : MonoBehaviour
     /// </summary>
     void FallState()
     {
-        bool f = true;
-        bool a = grounded;
-        if (!a)
+        if (!grounded)
         {
             if (Input.GetKeyDown(KeyCode.Space))
             {
@@ -428,17 +420,16 @@ public class CharacterState : MonoBehaviour
                 state = PlayerState.JUMP2;
             }
         }
-        else if (a == f)
+        else
         {
-            bool b = pressSlice;
-            if (!b)
+            if (!pressSlice)
             {
                 anim.SetTrigger(animHashIDs.run);
                 state = PlayerState.RUN;
                 if (!isSmall)
                     effectSlice.SetActive(true);
             }
-            else if (b == f)
+            else
             {
                 anim.SetTrigger(animHashIDs.slice);
                 effectSlice.SetActive(true);
@@ -538,10 +529,10 @@ public class CharacterState : MonoBehaviour
         SetPhuThuyDataSkin();
         timeText.gameObject.SetActive(true);
         try { iTween.Stop(); } catch { }
-        valueTime = (float)flyDurationTime;
-        Hashtable ht = iTween.Hash("from", valueTime, "to", 0, "time", (float)flyDurationTime + 1, "onupdate", "ShowTimeText");
+        valueTime = flyDurationTime;
+        Hashtable ht = iTween.Hash("from", valueTime, "to", 0, "time", flyDurationTime + 1, "onupdate", "ShowTimeText");
         iTween.ValueTo(gameObject, ht);
-        yield return new WaitForSeconds((float)flyDurationTime);
+        yield return new WaitForSeconds(flyDurationTime);
         // The object holding animHashIDs must also carry a GameController.
         animHashIDs.GetComponent<GameController>().ShowTakeItemEffect(transform);
         SetSmallDataSkin ();

@@ -7,10 +7,10 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 public class GameController : MonoBehaviour {
 
-	CodeStage.AntiCheat.ObscuredTypes.ObscuredInt bestPumpkin;
+	ObscuredInt bestPumpkin;
 
 	[SerializeField]
-	CodeStage.AntiCheat.ObscuredTypes.ObscuredInt pumpkin = 0,
+	ObscuredInt pumpkin = 0,
 				   coinEarned = 0,totalCoin = 0;
 	public GameObject effectCoin,effectGetItem,effectGetPumpkin,
 					  effectEnemyDisapear;
@@ -22,7 +22,7 @@ public class GameController : MonoBehaviour {
 	private string rateUrl = "market://details?id=com.pelvetro.game.zombie.HalloweenRunning";
 
 
-	public CodeStage.AntiCheat.ObscuredTypes.ObscuredInt Pumpkin {
+	public ObscuredInt Pumpkin {
 		get {
 			return pumpkin;
 		}
@@ -31,7 +31,7 @@ public class GameController : MonoBehaviour {
 		}
 	}
 
-	public CodeStage.AntiCheat.ObscuredTypes.ObscuredInt CoinEarned {
+	public ObscuredInt CoinEarned {
 		get {
 			return coinEarned;
 		}
@@ -40,7 +40,7 @@ public class GameController : MonoBehaviour {
 		}
 	}
 
-	public CodeStage.AntiCheat.ObscuredTypes.ObscuredInt TotalCoin {
+	public ObscuredInt TotalCoin {
 		
 		get {
 			return totalCoin;
@@ -87,7 +87,7 @@ public class GameController : MonoBehaviour {
 		// Pool of five coin effects.
 		for(int i = 0; i < 5; i++)
 		{
-			GameObject go = Instantiate(effectCoin) as GameObject;
+			GameObject go = Instantiate(effectCoin);
 			listCoinEffect.Add(go);
 		}
 	}
