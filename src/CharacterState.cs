@@ -375,31 +375,21 @@ public class CharacterState : MonoBehaviour
     {
         if (playerRigid.velocity.y > -0.01f)
             return;
-        if (grounded && !pressSlice)
+        if (!grounded)
+            return;
+        if (!pressSlice)
         {
             anim.SetTrigger(animHashIDs.run);
             state = PlayerState.RUN;
             if (!isSmall)
                 effectSlice.SetActive(true);
         }
-        if (!grounded)
-            return;
         else
         {
-            if (!pressSlice)
-            {
-                anim.SetTrigger(animHashIDs.run);
-                state = PlayerState.RUN;
-                if (!isSmall)
-                    effectSlice.SetActive(true);
-            }
-            else
-            {
-                anim.SetTrigger(animHashIDs.slice);
-                effectSlice.SetActive(true);
-                state = PlayerState.SLICE;
-                ResizeBox(true);
-            }
+            anim.SetTrigger(animHashIDs.slice);
+            effectSlice.SetActive(true);
+            state = PlayerState.SLICE;
+            ResizeBox(true);
         }
     }
 
